@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour; the component only marks the clear screen.
+/// </summary>
+public class GameClearUI : MonoBehaviour
+{
+
+}
