@@ -10,10 +10,10 @@ public class ArrowSupplyTimer : MonoBehaviour {
 	[HideInNormalInspector]
 	public TimerState state = TimerState.Idle;
 	
-	public DCAction OnTimerStart = null;
-	public DCAction<float> OnTimerUpdate = null;
-	public DCAction OnTimerComplete = null;
-	public DCAction OnTimerExit = null;
+	public DCAction OnTimerStart;
+	public DCAction<float> OnTimerUpdate;
+	public DCAction OnTimerComplete;
+	public DCAction OnTimerExit;
 	
 	void Awake() {
 		if(Instance != null){

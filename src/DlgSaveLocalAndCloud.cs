@@ -5,7 +5,7 @@ public class DlgSaveLocalAndCloud : DCAnimateClose
     public void ButtonAct_LocalSave()
     {
         DataClass.Instance.SaveUserData();
-        ToasterMessage.Instance.SetSimpleMessage( Localization.Get("saveComplete"), 0.2f );
+        ToasterMessage.Instance.SetSimpleMessage( Localization.Get("saveComplete"), 0.2f, true );
         GameObjectProvider.Instance.QuitObject( this.gameObject );
     }
 

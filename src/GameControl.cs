@@ -242,7 +242,7 @@ public class GameControl : MonoBehaviour
         if (coin > 0) {
             if (CharPlayerable.IsInited()) {
                 for (int j = 0; j < 10; ++j) {
-                    GameObject coinGo = PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject("coinPop-prefab"), CharPlayerable.Instance.transform.position, Quaternion.identity, null);
+                    GameObject coinGo = PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject("coinPop-prefab"), CharPlayerable.Instance.transform.position, Quaternion.identity, null).gameObject;
                     CoinProperty coinProp = coinGo.GetComponent<CoinProperty>();
                     coinProp.coinNum = coin/10;
                 }
@@ -290,7 +290,7 @@ public class GameControl : MonoBehaviour
         DataClass.Instance.gameData.nextCoinPackPoint += DataClass.Instance.gameData.GetOptionValue(BoostOption.Option.CoinSupplyPerDist);
         PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject("ptc-recover"), CharPlayerable.Instance.transform.position, Quaternion.identity, null);
         for (int i = 0; i < 10; ++i) {
-            GameObject coinGo = PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject("coinPop-prefab"), CharPlayerable.Instance.transform.position, Quaternion.identity, null);
+            GameObject coinGo = PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject("coinPop-prefab"), CharPlayerable.Instance.transform.position, Quaternion.identity, null).gameObject;
             CoinProperty coinProp = coinGo.GetComponent<CoinProperty>();
             coinProp.coinNum = 10;
         }
@@ -378,7 +378,7 @@ public class GameControl : MonoBehaviour
     }
     
     public void PlayeEnterGodMode() {
-        DataClass.Instance.gameData.EnterGodMode(2.0f);
+        DataClass.Instance.gameData.EnterGodMode(2.0f, 2.0f);
     }
     public void MoveBackgroundAtStartPoint() {
         GameData gameData = DataClass.Instance.gameData;

@@ -104,7 +104,7 @@ public class InGameActionRunning : MonoBehaviour
 	void ActionShield ()
 	{
 		DCUtility.soundPopAtOrigin("explosion");
-		GameControl.Instance.ForceDestroyTarget(20f, 0.15f, PrefabProvider.Instance.GetPrefabObject("ptc-shieldExplo"));
+		GameControl.Instance.ForceDestroyTarget(20f, 0.15f, PrefabProvider.Instance.GetPrefabObject("ptc-shieldExplo"), 1);
 	}
 	
 	void ActionSpread ()
@@ -115,7 +115,7 @@ public class InGameActionRunning : MonoBehaviour
 			// Five repeat callbacks over one second. Each one fires an arrow whose first value is
 			// 20 plus twice the count.
 			DCAnimation.AddCountAnim(gameObject, 0, 5, 5, 1f, RepeatSpreadArrow);
-			GameControl.Instance.ForceDestroyTarget(8f, 0.15f, PrefabProvider.Instance.GetPrefabObject("ptc-shieldExplo"));
+			GameControl.Instance.ForceDestroyTarget(8f, 0.15f, PrefabProvider.Instance.GetPrefabObject("ptc-shieldExplo"), 1);
 		}
 	}
 	

@@ -21,7 +21,7 @@ public class SocialManager : MonoBehaviour {
 		if (Instance != null || !StartFlag.isStart)
 		{Destroy(this.gameObject);}
 		else
-		{Instance = this;}
+		{Instance = this; GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;}
 	}
 	
 	public void SignToSocial()
@@ -95,9 +95,9 @@ public class SocialManager : MonoBehaviour {
 	//순위 받기
 	public void GetRank(int rankType, int rankWindowType, System.Action<int, int, int> rankRecieve)
 	{
-		// The ints are cast straight to the handler's enums, so the values passed in must match
-		// those enums.
-		GPRankHandler handler = GPRankHandler.NewGPRankHandler((GPRankHandler.RANK_TYPE)rankType, (GPRankHandler.RANKWINDOW_TYPE)rankWindowType, rankRecieve);
+		// The ints are passed straight to the handler, so the values passed in must match its rank
+		// and window types.
+		GPRankHandler handler = GPRankHandler.NewGPRankHandler(rankType, rankWindowType, rankRecieve);
 		handler.GetRank();
 	}
 	

@@ -1,0 +1,4 @@
+public enum LEADERBOARD_TYPE {
+	TIME = 0,
+	DISTANCE = 1
+}

@@ -1,0 +1,11 @@
+public enum ScreenPosition {
+	UpperLeft,
+	UpperMiddle,
+	UpperRight,
+	Left,
+	Middle,
+	Right,
+	LowerLeft,
+	LowerMiddle,
+	LowerRight
+}

@@ -1,0 +1,6 @@
+public enum TimerState {
+	Idle,
+	Updated,
+	TimeComplete,
+	Complete
+}
