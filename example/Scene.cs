@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// OnEnable). Prefabs live under an inactive holder, so they never wake and only their clones do.
 /// The example and the tests share it.
 /// </summary>
-public static class Scene
+public static partial class Scene
 {
 	/// <summary>The folder of the data files (the localization table), beside the program.</summary>
 	public static readonly string DataFolder = Path.Combine(AppContext.BaseDirectory, "data");
