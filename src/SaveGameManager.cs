@@ -129,10 +129,6 @@ public class SaveGameManager : MonoBehaviour {
 	
 	private void ActionGameSaveLoaded(GP_SpanshotLoadResult result)
 	{
-		// Unsubscribes after the first result, so each later LoadGame gets no callback unless it
-		// subscribes again.
-		GooglePlaySavedGamesManager.ActionGameSaveLoaded -= ActionGameSaveLoaded;
-		
 		CoverForDelay.DestroyCover();
 		
 		if (result.IsSucceeded && result.Snapshot != null && result.Snapshot.bytes != null && result.Snapshot.bytes.Length > 0)
