@@ -127,7 +127,7 @@ public class ArrowControl : MonoBehaviour
                     }
                     else
                     {
-                        bool isExecute = targetHp.DealDamage(realDamage, (getTargetCount + 1), false);
+                        bool isExecute = targetHp.DealDamage(damge, (getTargetCount + 1), false);
                         if (isExecute)
                         {
                             DestroyTarget(target);

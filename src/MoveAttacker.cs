@@ -34,7 +34,7 @@ public class MoveAttacker : MonoBehaviour {
 		gameObject.GetComponent<DCHoverMove>().enabled = true;
 	}
 	
-	void OnDisble() {
+	void OnDisable() {
 		iTween.Stop(gameObject);
 	}
 
