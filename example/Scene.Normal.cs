@@ -97,9 +97,12 @@ public static partial class Scene
 			b.splashDamage = bombDamage;
 		}
 		HpProperty h = t.GetComponent<HpProperty>();
-		h.fullHp = hp;
-		t.gameObject.SetActive(false);
-		t.gameObject.SetActive(true);
+		if (h.fullHp != hp) {
+			// Another strength: set as the inspector would, then woken again.
+			h.fullHp = hp;
+			t.gameObject.SetActive(false);
+			t.gameObject.SetActive(true);
+		}
 		return h;
 	}
 

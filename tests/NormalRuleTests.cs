@@ -190,6 +190,7 @@ public class NormalRuleTests : NormalBase
 		EngineHost.RunFrames(240);
 		Assert.Equal(3, gd.RemainArrow);
 		Assert.Equal(3f, gd.Distance);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -210,5 +211,6 @@ public class NormalRuleTests : NormalBase
 		Assert.All(p.activeMarkTab.tabs, t => Assert.False(t.activeSelf));
 		p.ButtonAct_PowArrow(3);
 		Assert.Equal((60, 0), (gd.CoinNum, gd.SelectedArrowType));
+		Assert.Empty(EngineHost.Errors);
 	}
 }
