@@ -374,9 +374,10 @@ public class MenuTests : IDisposable
 		UnityAdsHelper.readyZones.Clear();
 		AdColonySupportMgr.ready = true;
 		User.ArrowNum = 2;
+		int shown = AdColonySupportMgr.videosShown;
 		Open("arrowSupply").GetComponent<ArrowSupplyUI>().ButtonAct_FullArrow();
 		Assert.Equal(5, User.ArrowNum);
-		Assert.Equal(1, AdColonySupportMgr.videosShown);
+		Assert.Equal(shown + 1, AdColonySupportMgr.videosShown);
 		Assert.Empty(EngineHost.Errors);
 	}
 
