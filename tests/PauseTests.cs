@@ -14,6 +14,7 @@ public class PauseTests : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		GameControl.backupTimeScale = 0;
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 	}
 
