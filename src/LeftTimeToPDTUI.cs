@@ -52,9 +52,9 @@ public class LeftTimeToPDTUI : MonoBehaviour
 			
 			// Past one hour it shows h:mm:ss, so 3725 seconds read 1:02:05; otherwise mm:ss.
 			if (tempTime > 3600)
-				leftTimeText.text = string.Format("{0}:{1:00}:{2:00}", Mathf.FloorToInt((float)tempTime/3600), Mathf.FloorToInt((float)tempTime/60)%60, (float)tempTime%60);
+				leftTimeText.text = string.Format("{0}:{1:00}:{2:00}", Mathf.FloorToInt((float)tempTime/3600), Mathf.FloorToInt((float)tempTime/60)%60, Mathf.FloorToInt((float)tempTime%60));
 			else
-				leftTimeText.text = string.Format("{0:00}:{1:00}", Mathf.FloorToInt((float)tempTime/60)%60, (float)tempTime%60);
+				leftTimeText.text = string.Format("{0:00}:{1:00}", Mathf.FloorToInt((float)tempTime/60)%60, Mathf.FloorToInt((float)tempTime%60));
 			
 			// set UI
 			if (leftTimeGauge != null)
