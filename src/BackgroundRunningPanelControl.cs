@@ -110,14 +110,14 @@ public class BackgroundRunningPanelControl : MonoBehaviour {
 			coinPackObj.gameObject.SetActive(true);
 			// The marker starts at the first supply interval; UpdateCoinPack moves it to the next
 			// point once the player passes it.
-			float distPos = gd.GetOptionValue(BoostOption.Option.CoinSupplyPerDist) * 2f;
+			float distPos = (gd.GetOptionValue(BoostOption.Option.CoinSupplyPerDist) + AppData.Instance.GetStartDistance(gd.currentStageNum, gd.gameMode)) * 2f;
 			coinPackObj.localPosition = new Vector3(distPos, coinPackObj.localPosition.y, coinPackObj.localPosition.z);
 		} else {
 			coinPackObj.gameObject.SetActive(false);
 		}
 		if (gd.GetOptionValue(BoostOption.Option.HealthPackSupplyPerDist) > 0) {
 			healthPackObj.gameObject.SetActive(true);
-			float distPos = gd.GetOptionValue(BoostOption.Option.HealthPackSupplyPerDist) * 2f;
+			float distPos = (gd.GetOptionValue(BoostOption.Option.HealthPackSupplyPerDist) + AppData.Instance.GetStartDistance(gd.currentStageNum, gd.gameMode)) * 2f;
 			healthPackObj.localPosition = new Vector3(distPos, healthPackObj.localPosition.y, healthPackObj.localPosition.z);
 		} else {
 			healthPackObj.gameObject.SetActive(false);

@@ -99,6 +99,7 @@ public class InGameActionRunning : MonoBehaviour
 	{
 		ChangeSelect(0);
 		isCoolTime = false;
+		UpdateCoin(gd.CoinNum);
 	}
 	
 	void ActionShield ()

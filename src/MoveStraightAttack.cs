@@ -20,6 +20,7 @@ public class MoveStraightAttack : MonoBehaviour {
 
 	void OnEnable () {
 		isDestroy = false;
+		isStopped = false;
 
 		if (charTransform == null){
 			charTransform = GameObject.FindGameObjectWithTag("CharAnchor").transform;
