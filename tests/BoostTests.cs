@@ -9,6 +9,7 @@ public class BoostTests : IDisposable
 {
 	readonly string dir = Path.Combine(Path.GetTempPath(), "archery-test-" + Guid.NewGuid().ToString("N"));
 
+	// The ad stand-ins and the boost table are static: each test starts and ends clean.
 	public BoostTests()
 	{
 		Dispose();
