@@ -83,7 +83,7 @@ public static partial class Scene
 	}
 
 	/// <summary>A straight attacker of that strength at pos, under the background's target anchor.</summary>
-	public static HpProperty Target(Vector3 pos, int hp)
+	public static HpProperty RunningTarget(Vector3 pos, int hp)
 	{
 		RunTarget.GetComponent<HpProperty>().fullHp = hp;
 		return PoolManagerUtility.Spawn("", RunTarget, pos, Quaternion.identity, Object.FindObjectOfType<TargetGenerate>().targetAnchor).GetComponent<HpProperty>();

@@ -187,7 +187,7 @@ public class BoostTests : IDisposable
 		Assert.True(g.isGodTime && !g.dontMove);
 
 		// The running arrow takes the damage boost: 2 of the target's 3.
-		HpProperty target = Scene.Target(new Vector3(8f, 1f, 0f), 3);
+		HpProperty target = Scene.RunningTarget(new Vector3(8f, 1f, 0f), 3);
 		CharControl.Instance.FireArrow(0f, 4);
 		EngineHost.RunFrames(30);
 		Assert.Equal("1", target.hpText.text);

@@ -57,7 +57,7 @@ public class RunningTests : IDisposable
 	{
 		GameData g = Run(1);
 		Scene.RunningGo(0f);
-		Transform a = Scene.Target(new Vector3(8f, 1.5f, 0f), 1).transform;
+		Transform a = Scene.RunningTarget(new Vector3(8f, 1.5f, 0f), 1).transform;
 		EngineHost.RunFrames(30);
 		Assert.Equal(8f, a.position.x);
 		// One the shield cleared while it stood comes back from the pool standing too.
@@ -65,7 +65,7 @@ public class RunningTests : IDisposable
 		Scene.RunActions.ButtonAct_PowArrow(1);
 		EngineHost.RunFrames(20);
 		Assert.False(a.gameObject.activeSelf);
-		Assert.Same(a, Scene.Target(new Vector3(8f, 1.5f, 0f), 1).transform);
+		Assert.Same(a, Scene.RunningTarget(new Vector3(8f, 1.5f, 0f), 1).transform);
 		EngineHost.RunFrames(30);
 		Assert.Equal(8f, a.position.x);
 		DataClass.Instance.SetBgSpeed(1f);
@@ -81,7 +81,7 @@ public class RunningTests : IDisposable
 		EngineHost.RunFrames(95);
 		Assert.False(a.gameObject.activeSelf);
 		Assert.Equal(1, g.HeartNum);
-		Transform b = Scene.Target(new Vector3(2f, 1.5f, 0f), 1).transform;
+		Transform b = Scene.RunningTarget(new Vector3(2f, 1.5f, 0f), 1).transform;
 		EngineHost.RunFrames(40);
 		Assert.Equal(0, g.HeartNum);
 		Assert.Equal("DIE", GameControl.Instance.fsm.sentEvents.Last());
@@ -123,7 +123,7 @@ public class RunningTests : IDisposable
 		Assert.Equal(new[] { "50", "80", "120" }, new[] { a.shieldCostText, a.spreadCostText, a.bombSpreadCostText }.Select(t => t.text));
 		g.CoinNum = 140;
 		Assert.Equal(new[] { true, true, true }, a.activeMark.Select(m => m.activeSelf));
-		HpProperty near = Scene.Target(new Vector3(5f, 1f, 0f), 1), far = Scene.Target(new Vector3(30f, 1f, 0f), 1);
+		HpProperty near = Scene.RunningTarget(new Vector3(5f, 1f, 0f), 1), far = Scene.RunningTarget(new Vector3(30f, 1f, 0f), 1);
 		EngineHost.RunFrame();
 
 		a.ButtonAct_PowArrow(1);
@@ -158,7 +158,7 @@ public class RunningTests : IDisposable
 		Scene.RunningGo(0f);
 		InGameActionRunning a = Scene.RunActions;
 		g.CoinNum = 300;
-		HpProperty near = Scene.Target(new Vector3(6f, -1f, 0f), 1), strong = Scene.Target(new Vector3(12f, -1f, 0f), 11);
+		HpProperty near = Scene.RunningTarget(new Vector3(6f, -1f, 0f), 1), strong = Scene.RunningTarget(new Vector3(12f, -1f, 0f), 11);
 		EngineHost.RunFrame();
 
 		a.ButtonAct_PowArrow(2);
