@@ -71,15 +71,10 @@ public static partial class Scene
 		}
 
 		/// <summary>
-		/// The image toast prefab (ToasterMessage's imgMsgObj), the cover prefab "cover" and a
-		/// town level-up message.
+		/// The cover prefab "cover" and a town level-up message.
 		/// </summary>
 		public static MsgTownLvUp Messages()
 		{
-			GameObject img = Prefab("imgMsg", null, typeof(ImgMsgText));
-			img.GetComponent<ImgMsgText>().img = Image(img.transform);
-			img.GetComponent<ImgMsgText>().msgText = Text(img.transform);
-			ToasterMessage.Instance.imgMsgObj = img;
 			GameObject cover = Prefab("cover", "UIDontBack", typeof(CoverForDelay));
 			cover.GetComponent<CoverForDelay>().msgText = Text(cover.transform);
 			return Make<MsgTownLvUp>("townLvUp", m => {

@@ -62,11 +62,6 @@ public static partial class Scene
 		s.arrowOneCost = MenuCost(supply.transform);
 		s.adBtn = Make<Button>("ad", null, supply.transform);
 
-		GameObject img = Prefab("imgMsg", null, typeof(ImgMsgText));
-		img.GetComponent<ImgMsgText>().img = Image(img.transform);
-		img.GetComponent<ImgMsgText>().msgText = Text(img.transform);
-		ToasterMessage.Instance.imgMsgObj = img;
-
 		MenuParts m = new MenuParts();
 		m.stage = MenuStage<StageSelectUI>("stageSelect", "UIBackable");
 		m.stageInGame = MenuStage<StageSelectInGameUI>("stageSelectInGame", "UIDontBack");

@@ -86,8 +86,18 @@ public static partial class Scene
 	{
 		EngineHost.Reset();
 		AndroidNativeHost.Reset();
+		// What a new process starts with: the scripts' and stand-ins' statics.
 		GameControl.pauseDepth = 0;
+		GameControl.backupTimeScale = 0;
 		GameControl.adPause = false;
+		CharStatic.dict = null;
+		BackgroundStatic.dict = null;
+		BoostStatic.dict = null;
+		RewardVideoControl.OnADFinished = default(DCAction<bool>);
+		UnityAdsHelper.readyZones.Clear();
+		AdColonySupportMgr.ready = false;
+		PermissionPlugin.grant = true;
+		Localization.language = "english";
 		EngineHost.PersistentDataPath = dataPath;
 		EngineHost.ResourcesFolder = DataFolder;
 		EngineHost.ScreenWidth = 1920;
@@ -125,11 +135,14 @@ public static partial class Scene
 		Make<SocialManager>("SocialManager");
 		GameObject message = Prefab("simpleMsg", null, typeof(MsgSimpleText));
 		message.GetComponent<MsgSimpleText>().msgText = Text(message.transform);
+		GameObject image = Prefab("imgMsg", null, typeof(ImgMsgText));
+		image.GetComponent<ImgMsgText>().img = Image(image.transform);
+		image.GetComponent<ImgMsgText>().msgText = Text(image.transform);
 		Make<ToasterMessage>("ToasterMessage", t => {
 			t.storeAnchor = New("store", t.transform).transform;
 			t.displayAnchor = Make<Transform>("display", null, t.transform);
 			t.simpleMsgObj = message;
-			t.imgMsgObj = message;
+			t.imgMsgObj = image;
 			t.anim = t.gameObject.AddComponent<Animator>();
 		}, UIAnchor);
 

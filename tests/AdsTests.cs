@@ -19,10 +19,6 @@ public class AdsTests : IDisposable
 
 	public void Dispose()
 	{
-		UnityAdsHelper.readyZones.Clear();
-		AdColonySupportMgr.ready = false;
-		PermissionPlugin.grant = true;
-		RewardVideoControl.OnADFinished = default(DCAction<bool>);
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 	}
 

@@ -9,19 +9,9 @@ public class BoostTests : IDisposable
 {
 	readonly string dir = Path.Combine(Path.GetTempPath(), "archery-test-" + Guid.NewGuid().ToString("N"));
 
-	// The ad stand-ins and the boost table are static: each test starts and ends clean.
-	public BoostTests()
-	{
-		Dispose();
-	}
-
 	public void Dispose()
 	{
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
-		if (BoostStatic.dict != null) foreach (string id in BoostStatic.dict.Keys.Where(k => k.StartsWith("x")).ToList()) BoostStatic.dict.Remove(id);
-		UnityAdsHelper.readyZones.Clear();
-		AdColonySupportMgr.ready = false;
-		RewardVideoControl.OnADFinished = default;
 	}
 
 	GameData g;

@@ -15,7 +15,6 @@ public class DialogTests : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
-		Localization.language = "english";
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 	}
 

@@ -13,10 +13,6 @@ public class MenuTests : IDisposable
 
 	public void Dispose()
 	{
-		UnityAdsHelper.readyZones.Clear();
-		AdColonySupportMgr.ready = false;
-		Localization.language = "english";
-		if (BackgroundStatic.dict != null) BackgroundStatic.dict.Remove("bg03");
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 	}
 

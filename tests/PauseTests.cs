@@ -14,7 +14,6 @@ public class PauseTests : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
-		GameControl.backupTimeScale = 0;
 		if (Directory.Exists(dir)) Directory.Delete(dir, true);
 	}
 
