@@ -10,12 +10,6 @@ public static partial class Scene
 	/// </summary>
 	public static class Dialogs
 	{
-		/// <summary>A DCTab of n empty tabs.</summary>
-		public static DCTab Tabs(Transform parent, int n)
-		{
-			return Make<DCTab>("tabs", t => t.tabs = Enumerable.Range(0, n).Select(i => New("tab" + i, t.transform)).ToArray(), parent);
-		}
-
 		/// <summary>
 		/// The gem shop panel "creditBuy" (UIOverlap) with a slot per AppData item, the billing
 		/// manager and the waiting screens.
@@ -53,21 +47,10 @@ public static partial class Scene
 			});
 		}
 
-		/// <summary>The dialog prefab "dlg" (UIInstance) and the arrow supply prefab its buy opens.</summary>
-		public static Dialogue Dlg()
+		/// <summary>The arrow supply prefab that the "dlg" dialog's buy opens.</summary>
+		public static void ArrowSupply()
 		{
 			Prefab("arrowSupply", "UIBackable");
-			GameObject p = Prefab("dlg", "UIInstance", typeof(Dialogue));
-			Dialogue d = p.GetComponent<Dialogue>();
-			d.titleText = Text(p.transform, "title");
-			d.messageText = Text(p.transform, "message");
-			d.yesBtn = New("yes", p.transform);
-			d.yesText = Text(d.yesBtn.transform);
-			d.noBtn = New("no", p.transform);
-			d.noText = Text(d.noBtn.transform);
-			d.iconImage = Image(p.transform, "icon");
-			d.autoText = Text(New("auto", p.transform).transform);
-			return d;
 		}
 
 		/// <summary>

@@ -5,7 +5,7 @@ using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// The menu screens' parts: the title screen's widgets, the stage, character and background select
-/// panels, and the prefabs they open (the "dlg" dialog, the "arrowSupply" panel, the image toast).
+/// panels, and the prefabs they open (the "arrowSupply" panel).
 /// </summary>
 public static partial class Scene
 {
@@ -45,16 +45,6 @@ public static partial class Scene
 			anim.deactiveMat = new[] { new Material((Shader)null) };
 		}
 
-		GameObject dlg = Prefab("dlg", "UIInstance", typeof(Dialogue));
-		Dialogue d = dlg.GetComponent<Dialogue>();
-		d.titleText = Text(dlg.transform, "title");
-		d.messageText = Text(dlg.transform, "message");
-		d.yesBtn = Make<Button>("yes", null, dlg.transform).gameObject;
-		d.yesText = Text(d.yesBtn.transform);
-		d.noBtn = Make<Button>("no", null, dlg.transform).gameObject;
-		d.noText = Text(d.noBtn.transform);
-		d.iconImage = Image(dlg.transform, "icon");
-
 		GameObject supply = Prefab("arrowSupply", "UIInstance", typeof(ArrowSupplyUI));
 		ArrowSupplyUI s = supply.GetComponent<ArrowSupplyUI>();
 		s.arrowSprite = Sprite("arrow");
@@ -66,8 +56,8 @@ public static partial class Scene
 		m.stage = MenuStage<StageSelectUI>("stageSelect", "UIBackable");
 		m.stageInGame = MenuStage<StageSelectInGameUI>("stageSelectInGame", "UIDontBack");
 		m.charSelect = Panel<CharSelectUI>("charSelect", "UIBackable", c => {
-			c.selectTab = MenuTab(c.transform);
-			c.buttonTab = MenuTab(c.transform);
+			c.selectTab = Tabs(c.transform, 2);
+			c.buttonTab = Tabs(c.transform, 2);
 			c.hireCostControl = MenuCost(c.transform);
 			c.nameText = Text(c.transform);
 			c.selectorAnimator = c.gameObject.AddComponent<Animator>();
@@ -82,7 +72,7 @@ public static partial class Scene
 			}).ToArray();
 		});
 		m.bgSelect = Panel<BGSelectorUI>("bgSelect", "UIBackable", b => {
-			b.btnSelect = MenuTab(b.transform);
+			b.btnSelect = Tabs(b.transform, 2);
 			b.bgNameText = Text(b.transform);
 			b.bgCostControl = MenuCost(b.transform);
 		});
@@ -98,11 +88,6 @@ public static partial class Scene
 		m.arrowSlot = Make<ArrowSlotUI>("arrowSlot", a => { a.heartNumText = Text(a.transform); a.updateInterval = 1f; }, title);
 		m.gauge = Make<ArrowSupplyTimerGauge>("gauge", g => g.leftTimeText = Text(g.transform), title);
 		return m;
-	}
-
-	static DCTab MenuTab(Transform parent)
-	{
-		return Make<DCTab>("tab", t => t.tabs = new[] { New("tab0", t.transform), New("tab1", t.transform) }, parent);
 	}
 
 	static DCCostControl MenuCost(Transform parent)

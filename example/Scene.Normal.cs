@@ -19,7 +19,6 @@ public static partial class Scene
 	/// </summary>
 	public static void NormalHud()
 	{
-		ShortageDialog();
 		Markers = Make<BackgroundPanelControl>("markers", m => {
 			Transform t = m.transform;
 			m.graveObj = Make<Transform>("grave", null, t);
@@ -65,18 +64,6 @@ public static partial class Scene
 		}, UIAnchor);
 	}
 
-	/// <summary>The "dlg" prefab NotEnoughCredit opens.</summary>
-	public static void ShortageDialog()
-	{
-		GameObject dlg = Prefab("dlg", "UIInstance");
-		Dialogue d = dlg.AddComponent<Dialogue>();
-		d.messageText = Text(dlg.transform);
-		d.yesText = Text(dlg.transform, "yes");
-		d.noText = Text(dlg.transform, "no");
-		d.yesBtn = d.yesText.gameObject;
-		d.noBtn = d.noText.gameObject;
-		d.iconImage = Image(dlg.transform);
-	}
 
 	/// <summary>A bought boost (kept out of the shop's lists: it never wakes).</summary>
 	public static BoostStatic BoughtBoost(BoostOption.Option option, float value)

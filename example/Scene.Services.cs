@@ -10,26 +10,16 @@ public static partial class Scene
 	/// </summary>
 	public static void Services()
 	{
-		GameObject dlg = Prefab("dlg", "UIInstance", typeof(Dialogue));
-		Dialogue d = dlg.GetComponent<Dialogue>();
-		d.titleText = Text(dlg.transform, "title");
-		d.messageText = Text(dlg.transform, "message");
-		d.yesBtn = Make<Button>("yes", null, dlg.transform).gameObject;
-		d.yesText = Text(d.yesBtn.transform);
-		d.noBtn = Make<Button>("no", null, dlg.transform).gameObject;
-		d.noText = Text(d.noBtn.transform);
-		d.iconImage = Image(dlg.transform, "icon");
-
 		GameObject cover = Prefab("cover", null, typeof(CoverForDelay));
 		cover.GetComponent<CoverForDelay>().msgText = Text(cover.transform);
 
 		GameObject load = Prefab("dlgLoad", "UIInstance", typeof(DialogueLoad));
 		DialogueLoad l = load.GetComponent<DialogueLoad>();
 		l.screenshot = Image(load.transform, "screenshot");
-		l.screenLoadTab = ServiceTabs(load.transform, "loading", "shot");
+		l.screenLoadTab = Tabs(load.transform, 2);
 
 		Panel<DlgSaveLocalAndCloud>("dlgSaveLocalAndCloud", "UIBackable");
-		Make<GPLoginUI>("GPLogin", g => g.loginState = ServiceTabs(g.transform, "signedIn", "signedOut", "connecting"), UIAnchor);
+		Make<GPLoginUI>("GPLogin", g => g.loginState = Tabs(g.transform, 3), UIAnchor);
 		Make<GooglePlayUI>("GooglePlayUI", null, UIAnchor);
 		Make<SaveGameManager>("SaveGameManager");
 		Make<AdManager>("AdManager");
@@ -37,9 +27,4 @@ public static partial class Scene
 		Make<PermissionManager>("PermissionManager");
 	}
 
-	/// <summary>A DCTab whose tabs are empty objects of those names, all hidden.</summary>
-	public static DCTab ServiceTabs(Transform parent, params string[] names)
-	{
-		return Make<DCTab>("tabs", t => t.tabs = System.Array.ConvertAll(names, n => New(n, t.transform)), parent);
-	}
 }

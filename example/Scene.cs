@@ -69,6 +69,12 @@ public static partial class Scene
 		return Make<Image>(name, null, parent);
 	}
 
+	/// <summary>A DCTab of n empty tabs, all hidden.</summary>
+	public static DCTab Tabs(Transform parent, int n)
+	{
+		return Make<DCTab>("tabs", t => t.tabs = Enumerable.Range(0, n).Select(i => New("tab" + i, t.transform)).ToArray(), parent);
+	}
+
 	/// <summary>A blank placeholder sprite of that name.</summary>
 	public static Sprite Sprite(string name)
 	{
@@ -118,6 +124,16 @@ public static partial class Scene
 		Prefab("tadaEffect", null, typeof(RectTransform), typeof(Image));
 		Prefab("pause", "UIInstance", typeof(DlgButtonUI));
 		Prefab("pauseInGame", "UIInstance", typeof(DlgButtonUI));
+		GameObject dlg = Prefab("dlg", "UIInstance", typeof(Dialogue));
+		Dialogue d = dlg.GetComponent<Dialogue>();
+		d.titleText = Text(dlg.transform, "title");
+		d.messageText = Text(dlg.transform, "message");
+		d.yesBtn = Make<Button>("yes", null, dlg.transform).gameObject;
+		d.yesText = Text(d.yesBtn.transform);
+		d.noBtn = Make<Button>("no", null, dlg.transform).gameObject;
+		d.noText = Text(d.noBtn.transform);
+		d.iconImage = Image(dlg.transform, "icon");
+		d.autoText = Text(New("auto", dlg.transform).transform);
 		GameObject coin = Prefab("coinPop-prefab", null, typeof(CoinProperty), typeof(CircleCollider2D), typeof(CoinControl));
 		coin.GetComponent<CoinProperty>().coinNum = 1;
 		coin.GetComponent<CircleCollider2D>().radius = 0.3f;

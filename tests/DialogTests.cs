@@ -83,7 +83,7 @@ public class DialogTests : IDisposable
 	public void DialogAnswersOnceHidesEmptyButtonsAndAutoClosesWithNo()
 	{
 		Start();
-		Scene.Dialogs.Dlg();
+		Scene.Dialogs.ArrowSupply();
 		List<int> got = new List<int>();
 		Dialogue dlg = NewDlg();
 		dlg.Init("title", null, "message", "Yes", "", got.Add);
@@ -111,7 +111,7 @@ public class DialogTests : IDisposable
 	public void DialogNotEnoughArrowsOffersTheSupplyAndGemsGetAToast()
 	{
 		Start();
-		Scene.Dialogs.Dlg();
+		Scene.Dialogs.ArrowSupply();
 		NotEnoughCredit.PopNotEnoughDlg(new DCCost(DCCostType.arrow, 1));
 		Dialogue dlg = UnityEngine.Object.FindObjectOfType<Dialogue>();
 		Assert.Equal("Not enough arrows", dlg.titleText.text);

@@ -126,7 +126,6 @@ public class NormalRuleTests : NormalBase
 	[Fact]
 	public void RetryWithoutArrowsOpensTheShortageDialogAndPaidPlaysCountTowardsTheAchievements()
 	{
-		Scene.ShortageDialog();
 		GameOverUI over = Scene.Make<GameOverUI>("gameOver");
 		ud.ArrowNum = 0;
 		over.ButtonAct_Retry();

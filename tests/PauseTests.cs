@@ -61,7 +61,7 @@ public class PauseTests : IDisposable
 		Scene.Panel<RectTransform>("title", "UIBase");
 		Scene.Panel<RectTransform>("menu", "UIBackable");
 		Scene.Dialogs.Shop();
-		Scene.Dialogs.Dlg();
+		Scene.Dialogs.ArrowSupply();
 		Open("title");
 		Open("menu");
 		Open("creditBuy");
