@@ -65,14 +65,9 @@ public static partial class Scene
 		CharControl archer = PrefabProvider.Instance.GetPrefabObject("char01-playable").GetComponent<CharControl>();
 		archer.arrowPrefabs = archer.arrowPrefabs.Concat(new GameObject[] { null, null, null, arrow }).ToArray();
 
-		RunTarget = Prefab("runTarget", "Target", typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(HpProperty), typeof(MoveStraightAttack));
-		HpProperty hp = RunTarget.GetComponent<HpProperty>();
-		hp.fullHp = 1;
-		hp.rewardNum = 1;
-		hp.render = RunTarget.GetComponent<SpriteRenderer>();
+		HpProperty hp = TargetPrefab("runTarget", typeof(MoveStraightAttack));
+		RunTarget = hp.gameObject;
 		hp.hpText = Make<TextMesh>("hp", null, RunTarget.transform);
-		hp.coinPrefab = PrefabProvider.Instance.GetPrefabObject("coinPop-prefab");
-		hp.destroyPtc = PrefabProvider.Instance.GetPrefabObject("ptc-explo");
 		MoveStraightAttack attacker = RunTarget.GetComponent<MoveStraightAttack>();
 		attacker.speed = 4f;
 		attacker.speedMultiplier = new AnimationCurve(new Keyframe(0f, 1f));

@@ -231,13 +231,8 @@ public static partial class Scene
 		Make<CharPlayerable>("CharPlayerable", c => c.anchor = c.transform, charAnchor);
 		BackgroundPlayable bg = Make<BackgroundPlayable>("Background", b => b.targetAnchor = Make<Transform>("bgAnchor", null, b.transform));
 
-		GameObject target = Prefab("target", "Target", typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(DCHoverMove), typeof(HpProperty), typeof(MoveAttacker));
-		HpProperty hp = target.GetComponent<HpProperty>();
-		hp.fullHp = 1;
-		hp.rewardNum = 1;
-		hp.render = target.GetComponent<SpriteRenderer>();
-		hp.coinPrefab = PrefabProvider.Instance.GetPrefabObject("coinPop-prefab");
-		hp.destroyPtc = PrefabProvider.Instance.GetPrefabObject("ptc-explo");
+		HpProperty hp = TargetPrefab("target", typeof(DCHoverMove), typeof(MoveAttacker));
+		GameObject target = hp.gameObject;
 		MoveAttacker attacker = target.GetComponent<MoveAttacker>();
 		attacker.speed = 6f;
 		attacker.speedMultiplier = new AnimationCurve(new Keyframe(0f, 1f));
@@ -261,6 +256,19 @@ public static partial class Scene
 			}
 			g.arrowPopEffect = Make<Transform>("pop", null, g.transform).gameObject;
 		}, UIAnchor);
+	}
+
+	/// <summary>A target prefab of one hit point worth one coin, with its movers.</summary>
+	public static HpProperty TargetPrefab(string name, params Type[] movers)
+	{
+		GameObject target = Prefab(name, "Target", new[] { typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(HpProperty) }.Concat(movers).ToArray());
+		HpProperty hp = target.GetComponent<HpProperty>();
+		hp.fullHp = 1;
+		hp.rewardNum = 1;
+		hp.render = target.GetComponent<SpriteRenderer>();
+		hp.coinPrefab = PrefabProvider.Instance.GetPrefabObject("coinPop-prefab");
+		hp.destroyPtc = PrefabProvider.Instance.GetPrefabObject("ptc-explo");
+		return hp;
 	}
 
 	/// <summary>
