@@ -146,7 +146,7 @@ public class ArrowControl : MonoBehaviour
         // The nth target this arrow destroys scores n times the multiplier: the third kill at
         // multiplier 2 adds 6.
         getTargetCount++;
-        DataClass.Instance.gameData.Score += getTargetCount * DataClass.Instance.userData.ScoreMultiplier;
+        DataClass.Instance.gameData.Score += getTargetCount * (DataClass.Instance.gameData.gameMode == DCGameMode.Running ? DataClass.Instance.userData.ScoreRunningMultiplier : DataClass.Instance.userData.ScoreMultiplier);
         Vector3 xPos = obj.transform.position;
         // Untagging removes the object from later tag lookups. Moving it far away keeps it outside
         // every splash range.

@@ -60,6 +60,7 @@ public class ArrowSupplyTimerGauge : MonoBehaviour {
 		leftTimeText.text = FreeTimeString();
 	}
 	private void TimerComplete() {
+		leftTimeText.text = FreeTimeString();
 	}
 	private void TimerExit() {
 		ArrowSupplyTimer.Instance.state = TimerState.Updated;

@@ -317,7 +317,7 @@ public class DataClass : MonoBehaviour
 		{
 			// The start distance boost also grants 500 coins on top of any start coin boost.
 			gameData.CoinNum += 500;
-			gameData.startDist = gameData.GetOptionValue(BoostOption.Option.StartDistance);
+			gameData.startDist += gameData.GetOptionValue(BoostOption.Option.StartDistance);
 		}
 		if (gameData.GetOptionValue (BoostOption.Option.StartCoin) > 0) {
 			gameData.CoinNum += Mathf.FloorToInt (gameData.GetOptionValue (BoostOption.Option.StartCoin));
@@ -490,6 +490,9 @@ public class DataClass : MonoBehaviour
 	public void GameRecovery ()
 	{
 		Instance.gameData.HeartNum = gameData.GetMaxHeart();
+		gameData.retryNum++;
+		userData.record.recoveryCount++;
+		Achievement();
 	}
 
 	public bool IsRecoverable ()

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Asks for the player-centred global score of one leaderboard and reports through rankRecieve; the
-/// rank value passed is always -1.
+/// Asks for the player-centred global score of one leaderboard and reports the player's rank on that
+/// board and span through rankRecieve, -1 on failure or when the player has no score there.
 /// </summary>
 public class GPRankHandler : MonoBehaviour
 {
@@ -39,8 +39,9 @@ public class GPRankHandler : MonoBehaviour
 			
 			if (result.IsSucceeded)
 			{
+				GPScore score = GooglePlayManager.instance.GetLeaderBoard (leaderboardId).GetCurrentPlayerScore (span, GPCollectionType.GLOBAL);
 				if (rankRecieve != null)
-					rankRecieve(rankType, rankWindowType, -1);
+					rankRecieve(rankType, rankWindowType, score == null ? -1 : score.Rank);
 
 				KillThis ();
 			}

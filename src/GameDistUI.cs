@@ -23,11 +23,11 @@ public class GameDistUI : MonoBehaviour
 	void UpdateDistance (float distance)
 	{
 		// Negative distances show as 0. The format gets the whole metres as {0} and tenths as {1}:
-		// 12.34 gives 12 and about 3.4.
+		// 12.34 gives 12 and 3.
 		var num =  Mathf.Max(0f, distance);
 		if (string.IsNullOrEmpty(distanceFormat))
 			distanceText.text = num.ToString();
 		else
-			distanceText.text = string.Format(distanceFormat, Mathf.Floor(num), (num - Mathf.Floor(num)) * 10);
+			distanceText.text = string.Format(distanceFormat, Mathf.Floor(num), Mathf.Floor((num - Mathf.Floor(num)) * 10));
 	}
 }

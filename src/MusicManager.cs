@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class MusicManager : MonoBehaviour {
 	static MusicManager instance;
-	static float fadeSpeed;
 
 	public static float volume = 1f;
 
@@ -19,20 +18,11 @@ public class MusicManager : MonoBehaviour {
 		if (source != null) source.volume = volume;
 	}
 
-	void Update() {
-		if (source != null && source.volume != volume) source.volume = Mathf.MoveTowards(source.volume, volume, fadeSpeed * Time.deltaTime);
-	}
-
 	/// <summary>
-	/// Sets the music volume, at once or fading over fadeTime seconds (game time).
+	/// Sets the music volume at once; fadeTime is not used.
 	/// </summary>
 	public static void setVolume(float vol, float fadeTime) {
 		volume = vol;
-		if (instance == null || instance.source == null) return;
-		if (fadeTime > 0f) {
-			fadeSpeed = Mathf.Abs(vol - instance.source.volume) / fadeTime;
-		} else {
-			instance.source.volume = vol;
-		}
+		if (instance != null && instance.source != null) instance.source.volume = vol;
 	}
 }

@@ -113,11 +113,11 @@ public class StageSelectUI : MonoBehaviour {
         
         switch(gameData.gameMode){
             case DCGameMode.Normal:
-            if(userData.lastStageNum == userData.clearStageNum)return (userData.clearStageNum + 1) / slotsOdd.Length;
+            if(userData.lastStageNum == userData.clearStageNum)return userData.clearStageNum / slotsOdd.Length;
             else return userData.clearStageNum / slotsOdd.Length;
             
             case DCGameMode.Running:
-            if(userData.lastRunningStageNum == userData.clearRunningStageNum)return (userData.clearRunningStageNum + 1) / slotsOdd.Length;
+            if(userData.lastRunningStageNum == userData.clearRunningStageNum)return userData.clearRunningStageNum / slotsOdd.Length;
             else return userData.clearRunningStageNum / slotsOdd.Length;
         }
         return 1;

@@ -181,6 +181,11 @@ public class BoostTests : IDisposable
 		CharControl.Instance.FireArrow(0f, 4);
 		EngineHost.RunFrames(30);
 		Assert.Equal("1", target.hpText.text);
+		// A running kill scores by the running multiplier.
+		DataClass.Instance.userData.ScoreRunningMultiplier = 4;
+		CharControl.Instance.FireArrow(0f, 4);
+		EngineHost.RunFrames(30);
+		Assert.Equal(4L, g.Score);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -222,7 +222,7 @@ public class DialogTests : IDisposable
 		Assert.False(tip.gameObject.activeSelf);
 		test.integer1 = 0;
 		test.OnEnter();
-		Assert.Equal(new[] { "LESS", "EQUAL", "GREATER" }, test.Fsm.sentEvents);
+		Assert.Equal(new[] { "GREATER", "EQUAL", "LESS" }, test.Fsm.sentEvents);
 		Assert.True(test.Finished);
 		Assert.Empty(EngineHost.Errors);
 	}

@@ -34,7 +34,7 @@ public class HudTests : IDisposable
 		game.retryNum = 1;
 		game.HeartNum = 2;
 		game.EarnedGem = 4;
-		game.Distance = 12.34f;
+		game.Distance = 12.97f;
 		game.currentStageNum = 4;
 		user.ArrowNum = 7;
 		user.GemNum = 40;
@@ -44,7 +44,7 @@ public class HudTests : IDisposable
 		int counting = int.Parse(texts()[5]);
 		Assert.InRange(counting, 1, 39);
 		EngineHost.RunFrames(30);
-		Assert.Equal(new[] { "12", "2", "+4", "12.3m", "STAGE 3", "40", "7" }, texts());
+		Assert.Equal(new[] { "12", "2", "+4", "12.9m", "STAGE 3", "40", "7" }, texts());
 		Assert.True(retry.activeSelf);
 
 		// No retry left hides the retry heart; a negative distance shows as 0.

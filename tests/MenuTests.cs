@@ -122,6 +122,12 @@ public class MenuTests : IDisposable
 		Assert.True(s.prevButtonObj.gameObject.activeSelf);
 		Assert.False(s.nextButtonObj.gameObject.activeSelf);
 		Assert.False(s.nextLinkObj[1].activeSelf);
+
+		GameObjectProvider.Instance.QuitObject("stageSelect");
+		Cleared(9);
+		Open("stageSelect");
+		Assert.Equal("PAGE <color=cyan>2</color>", s.pageText.text);
+		Assert.False(s.nextButtonObj.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -404,11 +410,14 @@ public class MenuTests : IDisposable
 		Assert.Equal("10:00", m.gauge.leftTimeText.text);
 		Assert.Equal("4", m.arrow.arrowText.text);
 
+		m.gauge.gameObject.SetActive(false);
 		TimeUp();
 		EngineHost.RunFrames(3);
 		Assert.Equal(5, User.ArrowNum);
 		Assert.Equal(TimerState.Complete, ArrowSupplyTimer.Instance.state);
 		Assert.Equal("5", m.arrowSlot.heartNumText.text);
+		m.gauge.gameObject.SetActive(true);
+		Assert.Equal("MAX", m.gauge.leftTimeText.text);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

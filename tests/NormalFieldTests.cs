@@ -115,10 +115,14 @@ public class NormalFieldTests : NormalBase
 
 		HpProperty near = Scene.Target(new Vector3(8f, 1f, 0f));
 		Assert.True(data.IsRecoverable());
+		DataClass.Instance.userData.record.recoveryCount = 9;
 		data.GameRecovery();
 		EngineHost.RunFrames(20);
 		Assert.Equal(3, gd.HeartNum);
+		Assert.False(data.IsRecoverable());
 		Assert.False(Live(near));
+		EngineHost.RunFrames(3, 1f);
+		Assert.True(DCAchievementManager.Instance.GetAchieveEntityByName("recovery10Times").isComplete);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -57,6 +57,9 @@ public class NormalRuleTests : NormalBase
 		Assert.Equal(3, gd.HeartNum);
 		Assert.Equal((0f, 0f), ((float)gd.nextCoinPackPoint, (float)gd.nextHealthPackPoint));
 		Assert.Equal(0, gd.CoinNum);
+		Select(2);
+		Start((O.StartDistance, 10));
+		Assert.Equal(110f, (float)gd.startDist);
 	}
 
 	[Fact]

@@ -244,6 +244,7 @@ public class ServicesTests : IDisposable
 	{
 		Start(true);
 		GooglePlayManager.instance.AddScore(DCConst.GetLeaderID(1), "a", 10);
+		GooglePlayManager.instance.SubmitScoreById(DCConst.GetLeaderID(1), 5);
 		List<string> got = new List<string>();
 		Action ask = () => {
 			SocialManager.Instance.GetRank(1, 0, (t, w, r) => got.Add("rank" + t + w + r));
@@ -251,7 +252,7 @@ public class ServicesTests : IDisposable
 		};
 		ask();
 		Run(0.1f);
-		Assert.Equal(new[] { "rank10-1", "list" + DCConst.GetLeaderID(1) }, got);
+		Assert.Equal(new[] { "rank102", "list" + DCConst.GetLeaderID(1) }, got);
 		got.Clear();
 		ask();
 		AndroidNativeHost.Reset();		// the answers never reach them

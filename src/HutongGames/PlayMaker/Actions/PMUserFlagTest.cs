@@ -36,17 +36,15 @@ namespace HutongGames.PlayMaker.Actions
 	
 		private void DoIntCompare()
 		{
-			// The comparison is against the stored flag read fresh on each branch; the events are
-			// named from the flag's side, so Int 1 above the flag sends lessThan.
 			if(integer1.Value == DataClass.Instance.userData.GetFlag(flagName))
 			{
 				Fsm.Event(equal);
 			}
-			else if(integer1.Value > DataClass.Instance.userData.GetFlag(flagName))
+			else if(integer1.Value < DataClass.Instance.userData.GetFlag(flagName))
 			{
 				Fsm.Event(lessThan);
 			}
-			else if(integer1.Value < DataClass.Instance.userData.GetFlag(flagName))
+			else if(integer1.Value > DataClass.Instance.userData.GetFlag(flagName))
 			{
 				Fsm.Event(greaterThan);
 			}
