@@ -104,8 +104,8 @@ public class StageSelectUI : MonoBehaviour {
     }
     
     /// <summary>
-    /// The last page that can be reached; one stage past the highest cleared stage counts only when
-    /// the last stage played is the cleared one.
+    /// The last page that can be reached: the one that holds the stage after the highest cleared
+    /// stage.
     /// </summary>
     private int GetMaxPage(){
         UserData userData = DataClass.Instance.userData;
@@ -113,12 +113,10 @@ public class StageSelectUI : MonoBehaviour {
         
         switch(gameData.gameMode){
             case DCGameMode.Normal:
-            if(userData.lastStageNum == userData.clearStageNum)return userData.clearStageNum / slotsOdd.Length;
-            else return userData.clearStageNum / slotsOdd.Length;
+            return userData.clearStageNum / slotsOdd.Length;
             
             case DCGameMode.Running:
-            if(userData.lastRunningStageNum == userData.clearRunningStageNum)return userData.clearRunningStageNum / slotsOdd.Length;
-            else return userData.clearRunningStageNum / slotsOdd.Length;
+            return userData.clearRunningStageNum / slotsOdd.Length;
         }
         return 1;
         
