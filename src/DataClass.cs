@@ -489,8 +489,8 @@ public class DataClass : MonoBehaviour
 
 	public void GameRecovery ()
 	{
-		Instance.gameData.HeartNum = gameData.GetMaxHeart();
 		gameData.retryNum++;
+		Instance.gameData.HeartNum = gameData.GetMaxHeart();
 		userData.record.recoveryCount++;
 		Achievement();
 	}

@@ -53,6 +53,10 @@ public class HudTests : IDisposable
 		game.Distance = -3f;
 		Assert.False(retry.activeSelf);
 		Assert.Equal("0.0m", texts()[3]);
+		// A recovery fills the hearts and shows the retry heart at once.
+		DataClass.Instance.GameRecovery();
+		Assert.True(retry.activeSelf);
+		Assert.Equal(game.GetMaxHeart().ToString(), texts()[1]);
 
 		// Closed, the texts keep what they showed; started again, they show the data as it is now.
 		GameObjectProvider.Instance.QuitObject("hud");
