@@ -149,9 +149,8 @@ public class BackgroundRunningPanelControl : MonoBehaviour {
 		int dist = (int)(rendersTrans[panelNum].localPosition.x / 2f);
 		panelTextMesh[panelNum].text = string.Format("{0}<size=64>m</size>", dist);
 		// Text shrinks by 0.015 per digit past two: 1500 m has four digits, giving 0.1 - 2*0.015 =
-		// 0.07. At dist 0, Log gives negative infinity and Max clamps the step to 0, keeping the
-		// scale at 0.1.
-		float valueScale = 0.1f - Mathf.Max(0, Mathf.FloorToInt(Mathf.Log(dist,10.0f))-1)*0.015f;
+		// 0.07. Dist 0 counts as one digit, keeping the scale at 0.1.
+		float valueScale = 0.1f - Mathf.Max(0, Mathf.FloorToInt(Mathf.Log(Mathf.Max(dist,1),10.0f))-1)*0.015f;
 		panelTextMesh[panelNum].transform.localScale = Vector3.one * valueScale;
 	}
 

@@ -35,6 +35,7 @@ public class BackgroundShowcase : MonoBehaviour {
 			if (newBGIsActive == false && DataClass.Instance.userData.purchasedItemList.Contains(code)) {
 				(PoolManagerUtility.Spawn(string.Empty, PrefabProvider.Instance.GetPrefabObject("tadaEffect"), "UIAnchor") as RectTransform).RectToFill();
 				currentBGObj.GetComponent<SpriteGroupRenderAnim>().SetColor(Color.white, true);
+				newBGIsActive = true;
 			}
 			return;
 		}

@@ -55,6 +55,7 @@ public class BoostShopUI : MonoBehaviour {
 	public void ButtonAct_AD(){
 		if (currentBoost == null)
 			return;
+		RewardVideoControl.OnADFinished.OnAction -= ADFinished;
 		RewardVideoControl.OnADFinished.OnAction += ADFinished;
 		RewardVideoControl.ShowVideo ();
 	}

@@ -21,7 +21,7 @@ public class CharPlayerable : MonoBehaviour {
 		UpdateUI(DataClass.Instance.userData.SelectedChar);
 	}
 
-	void OnDisable(){
+	void OnDestroy(){
 		if (!StartFlag.isStart) return;
 		
 		DataClass.Instance.userData.OnSelectedCharChange.OnAction -= UpdateUI;

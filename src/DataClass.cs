@@ -149,11 +149,11 @@ public class DataClass : MonoBehaviour
 
 	private IEnumerator CoCheckLastAttendanceDatePDT()
 	{
-		// Zero means no date was ever stored; the daily data is reset at once without waiting for
-		// NTP.
+		// Zero means no date was ever stored; the daily data is reset and today's date stored at
+		// once without waiting for NTP.
 		if(userData.lastAttendanceDatePDT == 0.0)
 		{
-			ResetOnPDTNewDate();
+			CheckAndUpdatePDTDatePass();
 			yield break;
 		}
 

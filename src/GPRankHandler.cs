@@ -84,8 +84,7 @@ public class GPRankHandler : MonoBehaviour
 		if (startTime == 0f)
 			return;
 
-		// After 5 seconds the request is dropped and -1 is reported, but the object is not
-		// destroyed here.
+		// After 5 seconds the request is dropped, -1 is reported and the object destroyed.
 		if (Time.time > (startTime + ttlTime)) {
 			startTime = 0f;
 
@@ -93,6 +92,7 @@ public class GPRankHandler : MonoBehaviour
 
 			if (rankRecieve != null)
 				rankRecieve(rankType, rankWindowType, -1);
+			KillThis ();
 		}
 	}
 }

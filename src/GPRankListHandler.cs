@@ -82,7 +82,7 @@ public class GPRankListHandler : MonoBehaviour
 		if (startTime == 0f)
 			return;
 		
-		// Timeout after 5 seconds: unsubscribe and report null; the object stays alive.
+		// Timeout after 5 seconds: unsubscribe, report null and destroy the object.
 		if (Time.time > (startTime + ttlTime)) {
 			startTime = 0f;
 			
@@ -90,6 +90,7 @@ public class GPRankListHandler : MonoBehaviour
 			
 			if (rankRecieve != null)
 				rankRecieve(rankType, rankWindowType, null);
+			KillThis ();
 		}
 	}
 }

@@ -50,6 +50,8 @@ public class GPSubmitScoreHandler : MonoBehaviour
 
 	private void OnScoreSubmited (GP_LeaderboardResult result)
 	{
+		// Every submit result comes on this shared event; only this board's is taken.
+		if (result.leaderboardId != DCConst.GetLeaderID(rankType)) return;
 		// Releases the queue slot only for submissions that took one.
 		if (rankRecieve != null)
 			submitQueue--;

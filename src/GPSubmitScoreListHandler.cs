@@ -39,6 +39,8 @@ public class GPSubmitScoreListHandler : MonoBehaviour
 	
 	private void OnScoreSubmited (GP_LeaderboardResult result)
 	{
+		// Every submit result comes on this shared event; only this board's is taken.
+		if (result.leaderboardId != DCConst.GetLeaderID(rankType)) return;
 		GooglePlayManager.ActionScoreSubmited -= OnScoreSubmited;
 		assignActionScoreSubmited = false;
 		

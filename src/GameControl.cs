@@ -39,6 +39,7 @@ public class GameControl : MonoBehaviour
 
     public static void ForcedResume()
     {
+        pauseDepth = 0;
         Time.timeScale = 1.0f;
     }
 

@@ -142,6 +142,7 @@ public class SaveGameManager : MonoBehaviour {
 			}
 			catch
 			{
+				Destroy(dlg.gameObject);
 				AndroidDialog dialog = AndroidDialog.Create(
 					"Version Error",
 					"Save file version mismatch.\n Please upgrade this game"

@@ -89,8 +89,7 @@ public class ScoreUpload : MonoBehaviour {
 	
 		RankCache rankCache = DataClass.Instance.rankCache;
 		if (rankCache == null) {
-			// A fresh cache created here is never stored back, so results written to it are lost.
-			rankCache = new RankCache();
+			rankCache = DataClass.Instance.rankCache = new RankCache();
 		}
 		GPScore score = leaderboard.GetCurrentPlayerScore(timeSpan, GPCollectionType.GLOBAL);
 		//player의 스코어를 못 찾을 때 예외처리.

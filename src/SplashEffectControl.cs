@@ -103,7 +103,7 @@ public class SplashEffectControl : MonoBehaviour {
             {
                 // Distance is measured from CharAnchor, not from this effect's position. hitFlag
                 // limits each target to one hit per sweep.
-                if (Vector3.Distance(cs.position, hps[n].transform.position) < range && !hitFlag[n])
+                if (!hitFlag[n] && Vector3.Distance(cs.position, hps[n].transform.position) < range)
                 {
                     // A damage of 0 means an instant kill rather than zero damage.
                     if (damage == 0)

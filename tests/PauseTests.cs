@@ -139,6 +139,13 @@ public class PauseTests : IDisposable
 		Assert.False(GameControl.Instance.exitMenuIsPop);
 		GameObjectProvider.Instance.QuitObject("creditBuy");
 		Assert.Equal(0.5f, Time.timeScale);
+
+		// A forced resume ends every pause, so the next pause and resume run time again.
+		GameControl.PauseGame();
+		GameControl.ForcedResume();
+		GameControl.PauseGame();
+		GameControl.ResumeGame();
+		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(EngineHost.Errors);
 	}
 

@@ -194,11 +194,13 @@ public class ServicesTests : IDisposable
 		Assert.Empty(events);
 		Assert.Empty(cache.rankCache[0]);
 
-		// The today setting: one upload at a time.
+		// The today setting: one upload at a time, into a new cache when there is none.
 		SettingData.Instance.rankDisplay = 1;
+		d.rankCache = null;
 		d.UploadScoreToSocial();
 		d.UploadScoreToSocial();
 		Run(0.2f);
+		cache = d.rankCache;
 		Assert.Equal(2, submits);
 		Assert.Equal(new[] { "rank01", "done0True0" }, events);
 		Assert.Equal(600L, (long)d.userData.bestScoreToday);
@@ -218,6 +220,16 @@ public class ServicesTests : IDisposable
 		Assert.Empty(cache.rankCache[0]);
 		Assert.Equal(0L, (long)d.userData.bestScoreToday);
 		Assert.Null(cache.GetUpperRankData(0, 1));
+
+		// No date stored and the time server still busy: today is stored, so the next check keeps
+		// the bests.
+		NTPTime.Instance.isReady = false;
+		d.userData.lastAttendanceDatePDT = 0;
+		d.CheckPDTDayPass();
+		d.userData.bestScoreToday = 700;
+		NTPTime.Instance.isReady = true;
+		d.CheckPDTDayPass();
+		Assert.Equal(700L, (long)d.userData.bestScoreToday);
 		Assert.Empty(EngineHost.Errors);
 	}
 
