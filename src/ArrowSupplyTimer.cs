@@ -60,7 +60,7 @@ public class ArrowSupplyTimer : MonoBehaviour {
 	}
 	public float GetTimerProgress() {
 		UserData userData = DataClass.Instance.userData;
-		return DCUtility.InverseLerpDouble((double)userData.lastArrowSupplyTime, (double)userData.nextArrowSupplyTime, DateTime.Now.ToOADate(), true, true);
+		return DCUtility.InverseLerpDouble(userData.lastArrowSupplyTime, userData.nextArrowSupplyTime, DateTime.Now.ToOADate(), true, true);
 	}
 	private void InitTimer() {
 		if(GetTimerProgress() >= 1.0f) {

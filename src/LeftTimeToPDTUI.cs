@@ -52,13 +52,13 @@ public class LeftTimeToPDTUI : MonoBehaviour
 			
 			// Past one hour it shows h:mm:ss, so 3725 seconds read 1:02:05; otherwise mm:ss.
 			if (tempTime > 3600)
-				leftTimeText.text = string.Format("{0}:{1:00}:{2:00}", Mathf.FloorToInt((float)tempTime/3600), Mathf.FloorToInt((float)tempTime/60)%60, Mathf.FloorToInt((float)tempTime%60));
+				leftTimeText.text = string.Format("{0}:{1:00}:{2:00}", Mathf.FloorToInt(tempTime/3600), Mathf.FloorToInt(tempTime/60)%60, Mathf.FloorToInt(tempTime%60));
 			else
-				leftTimeText.text = string.Format("{0:00}:{1:00}", Mathf.FloorToInt((float)tempTime/60)%60, Mathf.FloorToInt((float)tempTime%60));
+				leftTimeText.text = string.Format("{0:00}:{1:00}", Mathf.FloorToInt(tempTime/60)%60, Mathf.FloorToInt(tempTime%60));
 			
 			// set UI
 			if (leftTimeGauge != null)
-				leftTimeGauge.localScale = new Vector3((fullTimeOf24 - (float)tempTime)/fullTimeOf24, 1, 1);
+				leftTimeGauge.localScale = new Vector3((fullTimeOf24 - tempTime)/fullTimeOf24, 1, 1);
 		}
 	}
 }

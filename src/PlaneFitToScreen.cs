@@ -13,7 +13,7 @@ public class PlaneFitToScreen : MonoBehaviour {
         myTrans.localScale = defaultScale;
         
         // The height-to-width ratio the plane was authored for.
-        if(defaultScale.x > 0) dRatio = defaultScale.y / (float)defaultScale.x;
+        if(defaultScale.x > 0) dRatio = defaultScale.y / defaultScale.x;
     }
     
     void Update () {
