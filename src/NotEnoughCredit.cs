@@ -6,8 +6,6 @@ using System;
 /// </summary>
 public static class NotEnoughCredit{
 
-	static Action<int> vt;
-
 	public static void PopNotEnoughDlg(DCCost cost){
 		
 		DCUtility.soundPopAtOrigin("failed");

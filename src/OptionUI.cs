@@ -10,7 +10,6 @@ public class OptionUI : DCAnimateClose
 	public DCTab soundStateTab;
 	public DCTab musicStateTab;
 	public GameObject lanOption;
-	static System.Collections.Generic.Dictionary<string,int> vv;
 	
 	void OnEnable ()
 	{
