@@ -44,7 +44,7 @@ public class ArrowSupplyTimerGauge : MonoBehaviour {
 	}
 	private string FreeTimeString() {
 		System.TimeSpan leftTime = ArrowSupplyTimer.Instance.GetLeftTime();
-		if(DataClass.Instance.userData.ArrowNum >= 5){
+		if(DataClass.Instance.userData.ArrowNum >= DCConst.maxArrowNum){
 			return "MAX";
 		}
 		if(leftTime.TotalSeconds > 0) {

@@ -12,7 +12,7 @@ public class ArrowSupplyUI : MonoBehaviour {
 	}
 	public void ButtonAct_OneArrow(){
 		UserData user = DataClass.Instance.userData;
-		if(user.ArrowNum>=5){
+		if(user.ArrowNum>=DCConst.maxArrowNum){
 			ToasterMessage.Instance.SetSimpleMessage (Localization.Get ("maxArrow"),string.Empty);
 			return;
 		}
@@ -25,7 +25,7 @@ public class ArrowSupplyUI : MonoBehaviour {
 	}
 	public void ButtonAct_FullArrow(){
 		UserData user = DataClass.Instance.userData;
-		if(user.ArrowNum>=5){
+		if(user.ArrowNum>=DCConst.maxArrowNum){
 			ToasterMessage.Instance.SetSimpleMessage (Localization.Get ("maxArrow"),string.Empty);
 			return;
 		}
@@ -34,7 +34,7 @@ public class ArrowSupplyUI : MonoBehaviour {
 	}
 	void SupplyAllArrow(){
 		UserData user = DataClass.Instance.userData;
-		user.ArrowNum = 5;
+		user.ArrowNum = DCConst.maxArrowNum;
 		ToasterMessage.Instance.SetImageMessage (arrowFullSprite,Localization.Get ("supplyFullArrow"),0.5f,true,string.Empty);
 		GameObjectProvider.Instance.KillObject (gameObject);
 	}

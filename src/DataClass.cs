@@ -258,20 +258,20 @@ public class DataClass : MonoBehaviour
 		gameData.nextHealthPackPoint = 0;
 		gameData.BgRunSpeed = 0;
 
-		gameData.RemainArrow = 3;
+		gameData.RemainArrow = DCConst.maxRemainArrow;
 
 		gameData.isInGame = true;
 
 		switch(gameData.gameMode)
 		{
 		case DCGameMode.Normal :
-			gameData.HeartNum = 3;
+			gameData.HeartNum = DCConst.defaultHeart;
 			// Cleared at start so GetNextStage only advances when GameClear sets it again for this
 			// same stage.
 			userData.lastClearStageNum = 0;
 			break;
 		case DCGameMode.Running :
-			gameData.HeartNum = 1;
+			gameData.HeartNum = DCConst.defaultRunningHeart;
 			userData.lastClearRunningStageNum = 0;
 			break;
 		}
@@ -508,7 +508,7 @@ public class DataClass : MonoBehaviour
 		// Random.Range with float bounds gives a value from 0 to 1, so this is true about 30% of
 		// the time.
 		float b = UnityEngine.Random.Range (0.0f, 1.0f);
-		if (b < 0.3f)
+		if (b < DCConst.boostDiscoverRatio)
 			return true;
 		return false;
 	}

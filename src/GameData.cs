@@ -197,9 +197,9 @@ public class GameData
             switch (gameMode)
             {
                 case DCGameMode.Normal:
-                    return 3 + (int)offset;
+                    return DCConst.defaultHeart + (int)offset;
                 case DCGameMode.Running:
-                    return 1 + (int)offset;
+                    return DCConst.defaultRunningHeart + (int)offset;
                 default:
                     break;
             }
@@ -207,9 +207,9 @@ public class GameData
         switch (gameMode)
         {
             case DCGameMode.Normal:
-                return 3;
+                return DCConst.defaultHeart;
             case DCGameMode.Running:
-                return 1;
+                return DCConst.defaultRunningHeart;
             default:
                 break;
         }

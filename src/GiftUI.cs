@@ -26,10 +26,10 @@ public class GiftUI : MonoBehaviour {
 	}
 
 	void UpdateUI () {
-		giftGemText.text = "+" + 20.ToString();
+		giftGemText.text = "+" + DCConst.giftGem.ToString();
 
 		// At 5 or more arrows the gift is always gems.
-		if (DataClass.Instance.userData.ArrowNum >= 5){
+		if (DataClass.Instance.userData.ArrowNum >= DCConst.maxArrowNum){
 			currentTab = 0;
 		}
 		else {
@@ -48,7 +48,7 @@ public class GiftUI : MonoBehaviour {
 		
 		switch(currentTab){
 		case 0:
-			DataClass.Instance.userData.GemNum += 20;
+			DataClass.Instance.userData.GemNum += DCConst.giftGem;
 			break;
 		case 1:
 			DataClass.Instance.userData.ArrowNum++;

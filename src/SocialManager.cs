@@ -217,7 +217,7 @@ public class SocialManager : MonoBehaviour {
 	{
 		// Shows at most once per session, only after 300 seconds of play, and only while the
 		// "rate" flag is negative.
-		if(Time.time > 300 && DataClass.Instance.userData.GetFlag("rate") < 0 && !ratePopAlready)
+		if(Time.time > DCConst.ratePopTime && DataClass.Instance.userData.GetFlag("rate") < 0 && !ratePopAlready)
 		{
 			ratePopAlready = true;
 			string message = Localization.Get("rateMsg");
